@@ -1,5 +1,4 @@
 using System;
-using Android.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
@@ -45,6 +44,11 @@ namespace wheathernaviapp1
         /// City name copied onto every forecast item so each list row and popup can show it.
         /// </summary>
         public string cityy;
+
+        public ForeCast()
+        {
+            InitializeComponent();
+        }
 
 
         void getClearBtn_Clicked(object sender, EventArgs e)

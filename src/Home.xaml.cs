@@ -13,6 +13,12 @@ namespace wheathernaviapp1
 	public partial class Home : ContentPage
 	{
 		public string Address { get; set; }
+
+		public Home()
+		{
+			InitializeComponent();
+		}
+
 		private void getClearBtn_Clicked(object sender, EventArgs e)
 		{
 			// Only the entry is cleared. The last weather result stays on screen.
