@@ -9,12 +9,14 @@ namespace wheathernaviapp1
 {
     public class Core
     {
+        // The weather service's address: the setting OPENWEATHERMAP_URL, else the public service.
+        static readonly string ServiceUrl = Environment.GetEnvironmentVariable("OPENWEATHERMAP_URL") ?? "http://api.openweathermap.org";
 
         // This method uses the query string given for location to get the weather from output json file
         public static async Task<Weather> GetWeather(string zipCode)
         {
             string ApiKey = "YOUR_OPENWEATHERMAP_API_KEY";
-            JContainer WeatherContainer = await DataService.getDataFromService("http://api.openweathermap.org/data/2.5/weather?q=" + zipCode + "&appid=" + ApiKey + "&units=metric").ConfigureAwait(false);
+            JContainer WeatherContainer = await DataService.getDataFromService(ServiceUrl + "/data/2.5/weather?q=" + zipCode + "&appid=" + ApiKey + "&units=metric").ConfigureAwait(false);
 
             // A response without "weather" gives null, so callers must check the result.
             if (WeatherContainer["weather"] != null)
@@ -22,10 +24,9 @@ namespace wheathernaviapp1
 
                 Weather ws = new Weather();
                 ws.Title = (string)WeatherContainer["name"];
-                    // Units=metric makes temperature Celsius and wind speed metres per second,
-                    // though the label says mph.
+                    // Units=metric makes temperature Celsius and wind speed metres per second.
                     ws.Temperature = (string)WeatherContainer["main"]["temp"] + "°C";
-                    ws.Wind = (string)WeatherContainer["wind"]["speed"] + " mph";
+                    ws.Wind = (string)WeatherContainer["wind"]["speed"] + " m/s";
                     ws.Humidity = (string)WeatherContainer["main"]["humidity"] + " %";
                     // Only the first entry of the "weather" array is read.
                     ws.Visibility = (string)WeatherContainer["weather"][0]["main"];
@@ -61,7 +62,7 @@ namespace wheathernaviapp1
             string ApiKey = "YOUR_OPENWEATHERMAP_API_KEY";
             // The zip code is joined into the query unescaped, so a value with '&' or spaces
             // changes the request.
-            JContainer WeatherContainer = await DataService.getDataFromService("http://api.openweathermap.org/data/2.5/weather?zip=" + zipCodecountryid + "&appid=" + ApiKey + "&units=metric").ConfigureAwait(false);
+            JContainer WeatherContainer = await DataService.getDataFromService(ServiceUrl + "/data/2.5/weather?zip=" + zipCodecountryid + "&appid=" + ApiKey + "&units=metric").ConfigureAwait(false);
 
             if (WeatherContainer["weather"] != null)
             {
@@ -69,7 +70,7 @@ namespace wheathernaviapp1
                 Weather ws = new Weather();
                 ws.Title = (string)WeatherContainer["name"];
                 ws.Temperature = (string)WeatherContainer["main"]["temp"] + "°C";
-                ws.Wind = (string)WeatherContainer["wind"]["speed"] + " mph";
+                ws.Wind = (string)WeatherContainer["wind"]["speed"] + " m/s";
                 ws.Humidity = (string)WeatherContainer["main"]["humidity"] + " %";
                 ws.Visibility = (string)WeatherContainer["weather"][0]["main"];
                 ws.Description = (string)WeatherContainer["weather"][0]["description"];
@@ -99,7 +100,7 @@ namespace wheathernaviapp1
             string ApiKey = "YOUR_OPENWEATHERMAP_API_KEY";
 
             // gets the json output from the openweather map api url
-            string url = "http://api.openweathermap.org/data/2.5/forecast?q=" + zipCode + "&appid=" + ApiKey + "&units=metric";
+            string url = ServiceUrl + "/data/2.5/forecast?q=" + zipCode + "&appid=" + ApiKey + "&units=metric";
             using (var httpClient = new HttpClient())
             {
                 // GetStringAsync throws on a non-success status, so the empty check covers only an
@@ -120,7 +121,7 @@ namespace wheathernaviapp1
             string ApiKey = "YOUR_OPENWEATHERMAP_API_KEY";
             // Same forecast request as GetForecast, so a search sends two identical calls and
             // reads only city.name here.
-            string url = "http://api.openweathermap.org/data/2.5/forecast?q=" + zipCode + "&appid=" + ApiKey + "&units=metric";
+            string url = ServiceUrl + "/data/2.5/forecast?q=" + zipCode + "&appid=" + ApiKey + "&units=metric";
             using (var httpClient = new HttpClient())
             {
                 var data = await httpClient.GetStringAsync(string.Format(url));
@@ -149,7 +150,7 @@ namespace wheathernaviapp1
             string ApiKey = "YOUR_OPENWEATHERMAP_API_KEY";
 
 
-            string url = "http://api.openweathermap.org/data/2.5/forecast?zip=" + zipCode + "&appid=" + ApiKey + "&units=metric";
+            string url = ServiceUrl + "/data/2.5/forecast?zip=" + zipCode + "&appid=" + ApiKey + "&units=metric";
             using (var httpClient = new HttpClient())
             {
                 var httpResponse = await httpClient.GetStringAsync(string.Format(url));
@@ -165,7 +166,7 @@ namespace wheathernaviapp1
         {
             string ApiKey = "YOUR_OPENWEATHERMAP_API_KEY";
             // Zip variant of getcityname, with the value in "postal code,country" form.
-            string url = "http://api.openweathermap.org/data/2.5/forecast?zip=" + zipCode + "&appid=" + ApiKey + "&units=metric";
+            string url = ServiceUrl + "/data/2.5/forecast?zip=" + zipCode + "&appid=" + ApiKey + "&units=metric";
             using (var httpClient = new HttpClient())
             {
                 var data = await httpClient.GetStringAsync(string.Format(url));

@@ -67,9 +67,21 @@ namespace Xamarin.Forms
             public string GetHash(string input) => throw new NotSupportedException();
             public string GetMD5Hash(string input) => throw new NotSupportedException();
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new AppStorage();
             public void OpenUriAction(Uri uri) => throw new NotSupportedException();
             public void QuitApplication() => throw new NotSupportedException();
+        }
+
+        // The app's own storage: a folder under the temporary directory.
+        private class AppStorage : IIsolatedStorageFile
+        {
+            private static string Full(string path) => Path.Combine(Path.GetTempPath(), "wheathernaviapp1", path);
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.None);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
         }
 
         // Drives animations on the main loop; while it runs it counts as an operation there, so the
