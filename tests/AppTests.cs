@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using AndroidPhone;
 using OpenWeatherMap;
+using Rg.Plugins.Popup.Services;
 using wheathernaviapp1;
 using Xamarin.Forms;
 using Xunit;
@@ -98,5 +99,91 @@ public class AppTests
 
         Assert.Contains("alert: Alert: " + alert + " [OK]", phone.Do("tap getWeatherBtn"));
         Assert.DoesNotContain("ActInd", phone.Do("show"));
+    }
+
+    [Theory]
+    [InlineData("Home", "titleLabel: Seattle")]
+    [InlineData("ForeCast", "row 2: Seattle 2026-12-14 03:00:00")]
+    public void GPSShowsTheWeatherWhereThePhoneIs(string tab, string shown)
+    {
+        var phone = new Phone();
+        phone.Do("tab " + tab);
+        phone.Do("geo fix -122.3 47.6");
+        phone.Do("tap getGPSBtn");
+
+        var screen = phone.Do("show");
+        Assert.Contains("zipCodeEntry: \"Seattle,Washington,US\"", screen);
+        Assert.Contains(shown, screen);
+    }
+
+    [Theory]
+    [InlineData("Home")]
+    [InlineData("ForeCast")]
+    public void GPSWithoutAFixAsksToTurnItOnAndCanBeTappedAgain(string tab)
+    {
+        var phone = new Phone();
+        phone.Do("tab " + tab);
+
+        Assert.Contains("alert: Alert: Turn on GPS and Please try again...! [OK]", phone.Do("tap getGPSBtn"));
+        Assert.DoesNotContain("(disabled)", phone.Do("show"));
+    }
+
+    [Theory]
+    [InlineData("Home")]
+    [InlineData("ForeCast")]
+    public void ClearEmptiesTheEntry(string tab)
+    {
+        var phone = new Phone();
+        phone.Do("tab " + tab);
+        phone.Do("type zipCodeEntry London");
+        phone.Do("tap getClearBtn");
+
+        Assert.Contains("zipCodeEntry: \"\"", phone.Do("show"));
+    }
+
+    [Fact]
+    public void TheSoundIsMutedByTheButtonsAndByLeavingHome()
+    {
+        var phone = new Phone();
+        phone.Do("type zipCodeEntry London");
+        phone.Do("tap getWeatherBtn");
+
+        Assert.Contains("sound: volume 0", phone.Do("tap volumefull"));
+        Assert.Contains("volumemute: ", phone.Do("show"));
+        Assert.Contains("sound: volume 1", phone.Do("tap volumemute"));
+        Assert.Contains("sound: volume 0", phone.Do("tab ForeCast"));
+        Assert.Contains("sound: volume 1", phone.Do("tab Home"));
+        Assert.Contains("volumefull: ", phone.Do("show"));
+    }
+
+    [Fact]
+    public void ShareSendsTheWeatherReport()
+    {
+        var phone = new Phone();
+        phone.Do("type zipCodeEntry London");
+        phone.Do("tap getWeatherBtn");
+
+        var sheet = phone.Do("tap getShareBtn");
+        foreach (var line in new[] { "share: Share This To Your Friends", "title: Current Weather at London", "Condition: clear sky", "Wind Speed: 4.6 m/s", "excluded: Mail" })
+            Assert.Contains(line, sheet);
+    }
+
+    [Fact]
+    public void ATappedForecastRowOpensItsDetailsUntilBack()
+    {
+        var phone = new Phone();
+        phone.Do("tab ForeCast");
+        phone.Do("type zipCodeEntry London");
+        phone.Do("tap getWeatherBtn");
+        phone.Do("row 2");
+
+        var popup = Assert.IsType<FirstPopupPage>(Assert.Single(PopupNavigation.Instance.PopupStack));
+        Assert.Equal("UserAnimation", popup.Animation.GetType().Name);
+        var screen = phone.Do("show");
+        foreach (var line in new[] { "screen: FirstPopupPage", "cityLabel: London", "timeLabel: 2026-12-14 03:00:00", "tempLabel: 5.2 °C", "conditionLabel: light rain", "humidityLabel: 88 %", "windLabel: 3.6 m/s" })
+            Assert.Contains(line, screen);
+        phone.Do("back");
+        Assert.Empty(PopupNavigation.Instance.PopupStack);
+        Assert.StartsWith("screen: ForeCast", phone.Do("show"));
     }
 }

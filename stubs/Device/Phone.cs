@@ -69,19 +69,23 @@ namespace AndroidPhone
                     break;
                 case "tap":
                     var view = Top.FindByName<View>(words[1]);
-                    if (!view.IsVisible || !view.IsEnabled) Console.WriteLine(words[1] + " can't be tapped now");
+                    if (view == null || !view.IsVisible || !view.IsEnabled) Console.WriteLine("no " + words[1] + " to tap");
                     else if (view is Button button) ((IButtonController)button).SendClicked();
                     else foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>()) tap.SendTapped(view);
                     break;
                 case "row":
-                    Show(Top).OfType<ListView>().First().NotifyRowTapped(int.Parse(words[1]) - 1, null);
+                    Visible(Top).OfType<ListView>().First().NotifyRowTapped(int.Parse(words[1]) - 1, null);
                     break;
                 case "back":
                     if (PopupNavigation.Instance.PopupStack.Count > 0) _ = PopupNavigation.Instance.PopAsync();
                     break;
                 case "show":
                     Console.WriteLine("screen: " + (Top.Title ?? Top.GetType().Name));
-                    Show(Top).ToList();
+                    var names = new Dictionary<object, string>();
+                    foreach (var field in Top.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => typeof(Element).IsAssignableFrom(f.FieldType)))
+                        names[field.GetValue(Top)] = field.Name;
+                    foreach (var element in Visible(Top).Where(names.ContainsKey))
+                        Console.WriteLine(names[element] + ": " + State(element));
                     break;
                 case "geo":
                     CrossGeolocator.Fix = new Position { Longitude = double.Parse(words[2]), Latitude = double.Parse(words[3]) };
@@ -95,22 +99,11 @@ namespace AndroidPhone
             }
         }
 
-        // The page's visible views; prints each named one with its state.
-        private static IEnumerable<Element> Show(Page page)
+        // The page's visible views, in the order of its tree.
+        private static IEnumerable<Element> Visible(Element element)
         {
-            var names = new Dictionary<object, string>();
-            foreach (var field in page.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => typeof(Element).IsAssignableFrom(f.FieldType)))
-                names[field.GetValue(page)] = field.Name;
-            var visible = new List<Element>();
-            void Walk(Element element)
-            {
-                if (element is VisualElement v && !v.IsVisible) return;
-                visible.Add(element);
-                if (names.TryGetValue(element, out var name)) Console.WriteLine(name + ": " + State(element));
-                foreach (var child in ((IElementController)element).LogicalChildren) Walk(child);
-            }
-            Walk(page);
-            return visible;
+            if (element is VisualElement view && !view.IsVisible) return Enumerable.Empty<Element>();
+            return new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Visible));
         }
 
         private static string State(Element element)
