@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -88,7 +89,7 @@ namespace AndroidPhone
                         Console.WriteLine(names[element] + ": " + State(element));
                     break;
                 case "geo":
-                    CrossGeolocator.Fix = new Position { Longitude = double.Parse(words[2]), Latitude = double.Parse(words[3]) };
+                    CrossGeolocator.Fix = new Position { Longitude = double.Parse(words[2], CultureInfo.InvariantCulture), Latitude = double.Parse(words[3], CultureInfo.InvariantCulture) };
                     break;
                 case "network":
                     ConnectivityManager.NetworkOn = words[1] == "on";
