@@ -9,6 +9,8 @@ namespace wheathernaviapp1
 {
     public class DataService
     {
+        // One client for the whole app, so repeated lookups reuse its connections.
+        static readonly HttpClient httpClient = new HttpClient();
 
         /*
          This part consists of the static function that gets the json file from the url created below
@@ -16,9 +18,9 @@ namespace wheathernaviapp1
          */
         public static async Task<JContainer> getDataFromService(string queryString)
         {
-            // A new HttpClient per call, never disposed; GetAsync does not throw on an error
-            // status, so error bodies are parsed too.
-            var httpResponse = await new HttpClient().GetAsync(queryString);
+            // The response is disposed on return; GetAsync does not throw on an error status, so
+            // error bodies are parsed too.
+            using var httpResponse = await httpClient.GetAsync(queryString);
             JContainer JObj = null;
             if (httpResponse != null)
             {

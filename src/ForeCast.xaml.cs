@@ -127,6 +127,12 @@ namespace wheathernaviapp1
             }
 
             /* Error Condition*/
+            catch (HttpRequestException ex)
+            {
+                // The weather service failed or could not be reached: its own text is shown, as the
+                // search button does.
+                await this.DisplayAlert("Alert", ex.Message.ToString(), "OK");
+            }
             catch (Exception ex)
             {
                 // Exceptions whose message contains this text give no alert; every other error is

@@ -206,6 +206,11 @@ namespace wheathernaviapp1
 						await DisplayAlert("Alert", "Please fill address field", "OK");
 					}
 				}
+				catch (System.Net.Http.HttpRequestException)
+				{
+					// The weather service could not be reached: the alert of the typed lookup.
+					await DisplayAlert("Alert", "Please try again...!", "OK");
+				}
 				catch (Exception ex)
 				{
 					// Exceptions whose message contains "An attempt was made" end quietly with no
