@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Geolocator.Abstractions;
 using Plugin.Geolocator;
-using Xamarin.Forms.Maps;
 using Rg.Plugins.Popup.Extensions;
 
 namespace wheathernaviapp1
@@ -80,7 +79,6 @@ namespace wheathernaviapp1
                     locator.DesiredAccuracy = 100d;
                     // Throws if no fix arrives within 10 seconds, landing in the catch below.
                     var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(10d));
-                    var currentPosition = new Xamarin.Forms.Maps.Position(position.Latitude, position.Longitude);
 
 
                     var reverseGeocode = await DependencyService.Get<IReverseGeocode>().ReverseGeoCodeLatLonAsync(position.Latitude, position.Longitude);

@@ -1,5 +1,5 @@
-// Stand-in for Xamarin.Forms' Android platform (Forms.Init, FormsAppCompatActivity) and for
-// Xamarin.Forms.Maps: the platform services run on the phone stand-in's main loop.
+// Stand-in for Xamarin.Forms' Android platform (Forms.Init, FormsAppCompatActivity): the platform
+// services run on the phone stand-in's main loop.
 using System;
 using System.IO;
 using System.Linq;
@@ -129,20 +129,5 @@ namespace Xamarin.Forms.Platform.Android
             foreach (var child in ((IElementController)page).LogicalChildren.OfType<Page>())
                 Enable(child);
         }
-    }
-}
-
-namespace Xamarin.Forms.Maps
-{
-    public struct Position
-    {
-        public Position(double latitude, double longitude)
-        {
-            Latitude = latitude;
-            Longitude = longitude;
-        }
-
-        public double Latitude { get; }
-        public double Longitude { get; }
     }
 }
