@@ -76,9 +76,9 @@ namespace wheathernaviapp1
 
                     //Location picker dependency to get the current location and location
                     var locator = CrossGeolocator.Current;
-                    locator.DesiredAccuracy = 100d;
+                    locator.DesiredAccuracy = 100;
                     // Throws if no fix arrives within 10 seconds, landing in the catch below.
-                    var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(10d));
+                    var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(10));
 
 
                     var reverseGeocode = await DependencyService.Get<IReverseGeocode>().ReverseGeoCodeLatLonAsync(position.Latitude, position.Longitude);

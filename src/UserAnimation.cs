@@ -19,7 +19,7 @@ namespace wheathernaviapp1
 
         public UserAnimation()
         {
-            DurationIn = DurationOut = 300u;
+            DurationIn = DurationOut = 300;
             EasingIn = Easing.CubicOut;
             EasingOut = Easing.CubicIn;
         }
