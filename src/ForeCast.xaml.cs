@@ -129,13 +129,13 @@ namespace wheathernaviapp1
             {
                 // The weather service failed or could not be reached: its own text is shown, as the
                 // search button does.
-                await this.DisplayAlert("Alert", ex.Message.ToString(), "OK");
+                await this.DisplayAlert("Alert", ex.Message, "OK");
             }
             catch (Exception ex)
             {
                 // Exceptions whose message contains this text give no alert; every other error is
                 // shown as a GPS hint.
-                if (!ex.Message.ToString().Contains("An attempt was made")) { 
+                if (!ex.Message.Contains("An attempt was made")) { 
                 //This catch will be triggred if GPS is no enabled
                 await this.DisplayAlert("Alert", "Turn on GPS and Please try again...!", "OK");
                 }
@@ -211,7 +211,7 @@ namespace wheathernaviapp1
 
                 // Any failure, including a failed HTTP status or an unknown city, shows the raw
                 // exception text.
-                await this.DisplayAlert("Alert", ex.Message.ToString(), "OK");
+                await this.DisplayAlert("Alert", ex.Message, "OK");
             }
             //  Stop activityindicator
 

@@ -216,7 +216,7 @@ namespace wheathernaviapp1
 					// Exceptions whose message contains "An attempt was made" end quietly with no
 					// alert. Any other failure, including a position timeout or a failed reverse
 					// geocode, asks the user to turn on GPS.
-					if (!ex.Message.ToString().Contains("An attempt was made"))
+					if (!ex.Message.Contains("An attempt was made"))
 					{
 						await DisplayAlert("Alert", "Turn on GPS and Please try again...!", "OK");
 					}
